@@ -1,0 +1,192 @@
+// Stand-in for the Unity engine's 2D physics, kept plain: dynamic bodies integrate forces, gravity and
+// velocity each fixed step, with no contact response; overlapping circle and box colliders (axis-aligned)
+// give OnTriggerEnter2D/Stay2D/Exit2D or OnCollisionEnter2D to the collider's and its rigidbody's object.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum ForceMode2D { Force, Impulse }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float mass = 1f;
+        public float gravityScale = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public bool freezeRotation;
+        public RigidbodyType2D bodyType;
+        [NonSerialized] internal Vector2 force;
+        [NonSerialized] internal float torque;
+
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
+
+        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (bodyType != RigidbodyType2D.Dynamic) return;
+            if (mode == ForceMode2D.Impulse) velocity += f / mass;
+            else force += f;
+        }
+
+        public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (bodyType != RigidbodyType2D.Dynamic) return;
+            if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg;
+            else torque += t;
+        }
+    }
+
+    public class Collider : Behaviour
+    {
+        public bool isTrigger;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    /// Holds no shape here, so it takes part in no contact.
+    public class PolygonCollider2D : Collider2D { }
+
+    public class HingeJoint2D : Behaviour { }
+
+    public class Collision2D
+    {
+        public Collider2D collider;
+        public Collider2D otherCollider;
+        public Rigidbody2D rigidbody => collider.attachedRigidbody;
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+        internal static List<Collider2D> colliders = new List<Collider2D>();
+        internal static List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        static Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
+
+        internal static void Reset()
+        {
+            colliders.Clear();
+            bodies.Clear();
+            contacts.Clear();
+        }
+
+        internal static void Simulate(float dt)
+        {
+            foreach (Rigidbody2D rb in bodies.ToArray())
+            {
+                if (rb.destroyed || rb.bodyType == RigidbodyType2D.Static || !rb.gameObject.activeInHierarchy) continue;
+                if (rb.bodyType == RigidbodyType2D.Dynamic)
+                {
+                    rb.velocity += (rb.force / rb.mass + gravity * rb.gravityScale) * dt;
+                    rb.velocity *= 1f / (1f + rb.drag * dt);
+                    rb.angularVelocity += rb.torque / rb.mass * Mathf.Rad2Deg * dt;
+                    rb.angularVelocity *= 1f / (1f + rb.angularDrag * dt);
+                    if (rb.freezeRotation) rb.angularVelocity = 0;
+                }
+                rb.force = Vector2.zero;
+                rb.torque = 0;
+                if (rb.velocity != Vector2.zero) rb.position += rb.velocity * dt;
+                if (rb.angularVelocity != 0) rb.transform.rotation = rb.transform.rotation * Quaternion.Euler(0, 0, rb.angularVelocity * dt);
+            }
+            FindContacts();
+        }
+
+        static bool Takes(Collider2D c) => !c.destroyed && c.isEnabled && c.gameObject.activeInHierarchy && !(c is PolygonCollider2D);
+
+        static void FindContacts()
+        {
+            List<Collider2D> all = colliders.FindAll(Takes);
+            Rigidbody2D[] bodyOf = new Rigidbody2D[all.Count];
+            for (int i = 0; i < all.Count; i++) bodyOf[i] = all[i].attachedRigidbody;
+            Dictionary<(Collider2D, Collider2D), bool> now = new Dictionary<(Collider2D, Collider2D), bool>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    if ((bodyOf[i] == null && bodyOf[j] == null) || bodyOf[i] == bodyOf[j] || !Overlap(all[i], all[j])) continue;
+                    now[(all[i], all[j])] = all[i].isTrigger || all[j].isTrigger;
+                }
+            Dictionary<(Collider2D, Collider2D), bool> before = contacts;
+            contacts = now;
+            foreach (KeyValuePair<(Collider2D, Collider2D), bool> pair in now)
+            {
+                bool old = before.Remove(pair.Key);
+                if (pair.Value) Notify(pair.Key, old ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+                else if (!old) Notify(pair.Key, "OnCollisionEnter2D");
+            }
+            // Pairs that ended because a side was destroyed, disabled or deactivated end without a message.
+            foreach (KeyValuePair<(Collider2D, Collider2D), bool> pair in before)
+                if (pair.Value && Takes(pair.Key.Item1) && Takes(pair.Key.Item2)) Notify(pair.Key, "OnTriggerExit2D");
+        }
+
+        static void Notify((Collider2D a, Collider2D b) pair, string message)
+        {
+            Tell(pair.a, pair.b, message);
+            Tell(pair.b, pair.a, message);
+        }
+
+        static void Tell(Collider2D self, Collider2D other, string message)
+        {
+            if (!Takes(self) || !Takes(other)) return;
+            object arg = message == "OnCollisionEnter2D" ? new Collision2D { collider = other, otherCollider = self } : (object)other;
+            Engine.SendToObject(self.gameObject, message, arg);
+            Rigidbody2D rb = self.attachedRigidbody;
+            if (rb != null && rb.gameObject != self.gameObject) Engine.SendToObject(rb.gameObject, message, arg);
+        }
+
+        static bool Overlap(Collider2D a, Collider2D b)
+        {
+            if (a is CircleCollider2D ca && b is CircleCollider2D cb)
+            {
+                Circle(ca, out Vector2 p, out float r);
+                Circle(cb, out Vector2 q, out float s);
+                return (p - q).sqrMagnitude < (r + s) * (r + s);
+            }
+            if (a is BoxCollider2D ba && b is BoxCollider2D bb)
+            {
+                Box(ba, out Vector2 p, out Vector2 h);
+                Box(bb, out Vector2 q, out Vector2 k);
+                return Math.Abs(p.x - q.x) < h.x + k.x && Math.Abs(p.y - q.y) < h.y + k.y;
+            }
+            CircleCollider2D circle = a as CircleCollider2D ?? (CircleCollider2D)b;
+            BoxCollider2D box = a as BoxCollider2D ?? (BoxCollider2D)b;
+            Circle(circle, out Vector2 c, out float radius);
+            Box(box, out Vector2 center, out Vector2 half);
+            Vector2 closest = new Vector2(Mathf.Clamp(c.x, center.x - half.x, center.x + half.x), Mathf.Clamp(c.y, center.y - half.y, center.y + half.y));
+            return (c - closest).sqrMagnitude < radius * radius;
+        }
+
+        static void Circle(CircleCollider2D c, out Vector2 center, out float radius)
+        {
+            Vector3 s = c.transform.lossyScale;
+            center = c.transform.TransformPoint(c.offset);
+            radius = c.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+        }
+
+        static void Box(BoxCollider2D b, out Vector2 center, out Vector2 half)
+        {
+            Vector3 s = b.transform.lossyScale;
+            center = b.transform.TransformPoint(b.offset);
+            half = new Vector2(Math.Abs(b.size.x * s.x) / 2, Math.Abs(b.size.y * s.y) / 2);
+        }
+    }
+}
