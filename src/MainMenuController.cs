@@ -24,7 +24,7 @@ public class MainMenuController : WindowController
         achievementsButton.onClick.AddListener(OnAchievementsClick);
         settingsButton.onClick.AddListener(OnSettingsClick);
         shopButton.onClick.AddListener(OnShopClick);
-        // Badge starts hidden until UpdateWindow runs.
+        // Badge starts hidden until UpdateWindow runs in Start.
         collectionsNotification.gameObject.SetActive(false);
     }
 
@@ -32,6 +32,7 @@ public class MainMenuController : WindowController
     void Start()
     {
         EventController.StartListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
+        UpdateWindow();
     }
 
     private void OnPlayClick()
