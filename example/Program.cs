@@ -23,7 +23,7 @@ class Program
             switch (words[0])
             {
                 case "click":
-                    if (!EngineHost.Click(words[1]))
+                    if (!EngineHost.Click(words[1], words.Length > 2 ? (int)Number(words[2]) - 1 : 0))
                     {
                         System.Console.WriteLine("no active button " + words[1]);
                     }
@@ -44,7 +44,7 @@ class Program
                     Show();
                     break;
                 default:
-                    System.Console.WriteLine("commands: click NAME, key AXIS VALUE, touch X Y, release, wait SECONDS, show");
+                    System.Console.WriteLine("commands: click NAME [N], key AXIS VALUE, touch X Y, release, wait SECONDS, show");
                     continue;
             }
             if (words[0] != "wait" && words[0] != "show")

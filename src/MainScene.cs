@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using I2.Loc;
 using Moments;
 using SplatterSystem;
 using UnityEngine;
@@ -127,7 +128,7 @@ public class MainScene
         Transform t = hud.transform;
         ui.coinsText = Txt("Hud.Coins", t, 0, 860, "0");
         Btn("Hud.Pause", t, 440, 860).onClick.AddListener(game.pauseGame);
-        hud.tutorialPanel = Txt("Hud.Tutorial", t, 0, 300, "Drag the joystick to fly up").gameObject;
+        hud.tutorialPanel = Txt("Hud.Tutorial", t, 0, 300, LocalizationManager.GetTranslation("Tutorial")).gameObject;
         hud.tutorialPanel.SetActive(false);
         GameObject stick = Ui("Hud.Joystick", t, 0, -480, 1080, 960);
         stick.AddComponent<Touchable>();
@@ -249,7 +250,7 @@ public class MainScene
         profile.unlockButton = b[0];
         profile.buttonHintText = Label(b[0]);
         profile.exitButton = b[1];
-        profile.notEnoughtCoinsPanel = Txt("CollectionProfile.NotEnoughCoins", t, 0, -500, "Not enough coins!").gameObject;
+        profile.notEnoughtCoinsPanel = Txt("CollectionProfile.NotEnoughCoins", t, 0, -500, LocalizationManager.GetTranslation("Shop.NoMoney")).gameObject;
         profile.notEnoughtCoinsPanel.SetActive(false);
 
         FamilyProfileWindowController familyProfile = ui.familyProfileWindowController = Window<FamilyProfileWindowController>("FamilyProfile", canvas);
@@ -260,7 +261,7 @@ public class MainScene
             string name = "FamilyProfile." + members[i];
             panels[i] = Ui(name, familyProfile.transform, 0, 600 - 250 * i, 900, 200).AddComponent<FamilyMemberPanel>();
             panels[i].text = Txt(name + ".Name", panels[i].transform, -200, 0);
-            panels[i].image = Badge(name + ".Picture", panels[i].transform, 250, 0, "Saved");
+            panels[i].image = Badge(name + ".Picture", panels[i].transform, 250, 0, LocalizationManager.GetTranslation("FamilyMemberSaved"));
         }
         familyProfile.grandDaddy = panels[0];
         familyProfile.granny = panels[1];
@@ -269,7 +270,7 @@ public class MainScene
         familyProfile.exitButton = Btn("FamilyProfile.Exit", familyProfile.transform, 0, -600);
 
         ProcessWindowController process = ui.processWindowController = Window<ProcessWindowController>("Process", canvas);
-        Txt("Process.Text", process.transform, 0, 200, "Preparing the replay...");
+        Txt("Process.Text", process.transform, 0, 200, LocalizationManager.GetTranslation("Process.Text"));
         process.okButton = Btn("Process.Ok", process.transform, 0, -100);
 
         // At start the main menu shows and every other window is hidden.
@@ -697,10 +698,10 @@ public class MainScene
     /// <summary>
     /// A small picture with a word on it, shown and hidden by the scripts.
     /// </summary>
-    static Image Badge(string name, Transform parent, float x, float y, string text = "New!")
+    static Image Badge(string name, Transform parent, float x, float y, string text = null)
     {
         Image image = Img(name, parent, x, y, 80, 80);
-        Txt(name + "Text", image.transform, 0, 0, text);
+        Txt(name + "Text", image.transform, 0, 0, text ?? LocalizationManager.GetTranslation("Badge.New"));
         return image;
     }
 }

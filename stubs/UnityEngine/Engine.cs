@@ -175,7 +175,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer, active = source.active };
+            GameObject go = new GameObject(source.name) { tag = source.tag, active = source.active };
             if (source.transform is RectTransform) MakeRect(go);
             map[source] = go;
             for (int i = 0; i < source.components.Count; i++)
@@ -379,8 +379,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = 1f / 60f;
             Time.frameDeltaTime = Time.unscaledDeltaTime * Time.timeScale;
             Time.time += Time.frameDeltaTime;
-            Time.unscaledTime += Time.unscaledDeltaTime;
-            Time.frameCount++;
             Engine.RunStarts();
             fixedAccumulator += Time.frameDeltaTime;
             Time.inFixedStep = true;
@@ -456,11 +454,11 @@ namespace UnityEngine
             }
         }
 
-        /// Presses the active, interactable button of that name.
-        public static bool Click(string name)
+        /// Presses the active, interactable button of that name; where several share it, the one at index.
+        public static bool Click(string name, int index = 0)
         {
             foreach (Button b in Object.FindObjectsOfType<Button>())
-                if (b.name == name && b.enabled && b.interactable)
+                if (b.name == name && b.enabled && b.interactable && index-- == 0)
                 {
                     b.onClick.Invoke();
                     return true;
@@ -478,9 +476,8 @@ namespace UnityEngine
         public static void Unload()
         {
             Engine.Reset();
-            Time.time = Time.unscaledTime = Time.frameDeltaTime = 0;
+            Time.time = Time.frameDeltaTime = 0;
             Time.timeScale = 1;
-            Time.frameCount = 0;
             fixedAccumulator = 0;
             Input.axes.Clear();
             Input.touches.Clear();
@@ -503,15 +500,12 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -15,9 +14,6 @@ namespace UnityEngine
         public float angularVelocity;
         public float mass = 1f;
         public float gravityScale = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
-        public bool freezeRotation;
         public RigidbodyType2D bodyType;
         [NonSerialized] internal Vector2 force;
         [NonSerialized] internal float torque;
@@ -25,18 +21,14 @@ namespace UnityEngine
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 f)
         {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) velocity += f / mass;
-            else force += f;
+            if (bodyType == RigidbodyType2D.Dynamic) force += f;
         }
 
-        public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
+        public void AddTorque(float t)
         {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg;
-            else torque += t;
+            if (bodyType == RigidbodyType2D.Dynamic) torque += t;
         }
     }
 
@@ -54,7 +46,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
     }
 
     public class CircleCollider2D : Collider2D
@@ -98,10 +90,7 @@ namespace UnityEngine
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                 {
                     rb.velocity += (rb.force / rb.mass + gravity * rb.gravityScale) * dt;
-                    rb.velocity *= 1f / (1f + rb.drag * dt);
                     rb.angularVelocity += rb.torque / rb.mass * Mathf.Rad2Deg * dt;
-                    rb.angularVelocity *= 1f / (1f + rb.angularDrag * dt);
-                    if (rb.freezeRotation) rb.angularVelocity = 0;
                 }
                 rb.force = Vector2.zero;
                 rb.torque = 0;

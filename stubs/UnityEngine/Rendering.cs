@@ -12,15 +12,10 @@ namespace UnityEngine
         public virtual int height { get; protected set; }
     }
 
-    public enum TextureFormat { RGBA32, ARGB32, RGB24 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-
     public class Texture2D : Texture
     {
         Color[] pixels;
-        public FilterMode filterMode;
-
-        public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = false)
+        public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
@@ -31,8 +26,6 @@ namespace UnityEngine
         {
             if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
         }
-
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
 
         /// Writes a block row by row from its lower-left corner; the part outside the texture is left out.
         public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors)
@@ -107,20 +100,13 @@ namespace UnityEngine
         [NonSerialized] Particle[] particles = new Particle[0];
 
         public void SetParticles(Particle[] particles, int size) => this.particles = particles[..Math.Min(size, particles.Length)];
-        public int GetParticles(Particle[] target)
-        {
-            Array.Copy(particles, target, Math.Min(particles.Length, target.Length));
-            return Math.Min(particles.Length, target.Length);
-        }
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         /// The viewport, in parts of the screen.
         public Rect rect = new Rect(0, 0, 1, 1);
-        public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
 
         public static Camera main
@@ -141,13 +127,6 @@ namespace UnityEngine
             Vector3 d = p - transform.position;
             return new Vector3((d.x / (orthographicSize * aspect) * 0.5f + 0.5f) * pixelWidth + rect.x * Screen.width,
                 (d.y / orthographicSize * 0.5f + 0.5f) * pixelHeight + rect.y * Screen.height, d.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 s)
-        {
-            float x = ((s.x - rect.x * Screen.width) / pixelWidth - 0.5f) * 2f * orthographicSize * aspect;
-            float y = ((s.y - rect.y * Screen.height) / pixelHeight - 0.5f) * 2f * orthographicSize;
-            return transform.position + new Vector3(x, y, s.z);
         }
     }
 
