@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
@@ -40,16 +39,8 @@ public class WindowTests : SceneTest
 
     static string SpriteOf(string name) => Active(name).GetComponent<Image>().sprite.name;
 
-    /// The GIF is written on a worker thread; the recorder reports it in a later frame.
-    static void AwaitReplay()
-    {
-        for (int i = 0; i < 500 && !ReplayRecorder.instance.isReady; i++)
-        {
-            EngineHost.Frame();
-            Thread.Sleep(10);
-        }
-        EngineHost.Frame();
-    }
+    /// The recorder reports the saved GIF on the next frame.
+    static void AwaitReplay() => EngineHost.Frame();
 
     [Fact]
     public void ResultsShowTheRoundAndAreSaved()

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.Formats.Gif;
 using SixLabors.ImageSharp.PixelFormats;
@@ -23,7 +22,7 @@ namespace Moments
         private bool m_Recording;
         private float m_Time;
         private int m_Id;
-        private volatile string m_SavedPath;
+        private string m_SavedPath;
 
         public void Record()
         {
@@ -40,7 +39,8 @@ namespace Moments
             m_FramesArray = m_Frames.ToArray();
         }
 
-        // Encodes on a worker thread; OnFileSaved is called from Update once the file is written.
+        // Writes the file at once; OnFileSaved is called from the next Update, on game time, as the
+        // real recorder reports back on the main thread once its encoder is done.
         public void Save()
         {
             RenderTexture[] frames = m_Frames.ToArray();
@@ -50,22 +50,20 @@ namespace Moments
             int delay = Mathf.RoundToInt(100f / m_FramePerSecond);
             string path = Path.Combine(Application.persistentDataPath, "GifCapture-" + DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".gif");
             m_Id++;
-            new Thread(() => {
-                using (Image<Rgba32> gif = new Image<Rgba32>(width, height))
+            using (Image<Rgba32> gif = new Image<Rgba32>(width, height))
+            {
+                for (int i = 1; i < frames.Length; i++)
                 {
-                    for (int i = 1; i < frames.Length; i++)
-                    {
-                        gif.Frames.CreateFrame();
-                    }
-                    foreach (ImageFrame<Rgba32> frame in gif.Frames)
-                    {
-                        frame.Metadata.GetGifMetadata().FrameDelay = delay;
-                    }
-                    gif.Metadata.GetGifMetadata().RepeatCount = 0;
-                    gif.SaveAsGif(path);
+                    gif.Frames.CreateFrame();
                 }
-                m_SavedPath = path;
-            }).Start();
+                foreach (ImageFrame<Rgba32> frame in gif.Frames)
+                {
+                    frame.Metadata.GetGifMetadata().FrameDelay = delay;
+                }
+                gif.Metadata.GetGifMetadata().RepeatCount = 0;
+                gif.SaveAsGif(path);
+            }
+            m_SavedPath = path;
         }
 
         void Update()
