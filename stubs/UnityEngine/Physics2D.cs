@@ -106,12 +106,17 @@ namespace UnityEngine
         {
             List<Collider2D> all = colliders.FindAll(Takes);
             Rigidbody2D[] bodyOf = new Rigidbody2D[all.Count];
-            for (int i = 0; i < all.Count; i++) bodyOf[i] = all[i].attachedRigidbody;
+            Shape[] shapes = new Shape[all.Count];
+            for (int i = 0; i < all.Count; i++)
+            {
+                bodyOf[i] = all[i].attachedRigidbody;
+                shapes[i] = ShapeOf(all[i]);
+            }
             Dictionary<(Collider2D, Collider2D), bool> now = new Dictionary<(Collider2D, Collider2D), bool>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    if ((bodyOf[i] == null && bodyOf[j] == null) || bodyOf[i] == bodyOf[j] || !Overlap(all[i], all[j])) continue;
+                    if ((bodyOf[i] == null && bodyOf[j] == null) || bodyOf[i] == bodyOf[j] || !Overlap(shapes[i], shapes[j])) continue;
                     now[(all[i], all[j])] = all[i].isTrigger || all[j].isTrigger;
                 }
             Dictionary<(Collider2D, Collider2D), bool> before = contacts;
@@ -142,40 +147,39 @@ namespace UnityEngine
             if (rb != null && rb.gameObject != self.gameObject) Engine.SendToObject(rb.gameObject, message, arg);
         }
 
-        static bool Overlap(Collider2D a, Collider2D b)
+        /// A collider in world space, axis-aligned: a circle (radius) or a box (half extents).
+        struct Shape
         {
-            if (a is CircleCollider2D ca && b is CircleCollider2D cb)
-            {
-                Circle(ca, out Vector2 p, out float r);
-                Circle(cb, out Vector2 q, out float s);
-                return (p - q).sqrMagnitude < (r + s) * (r + s);
-            }
-            if (a is BoxCollider2D ba && b is BoxCollider2D bb)
-            {
-                Box(ba, out Vector2 p, out Vector2 h);
-                Box(bb, out Vector2 q, out Vector2 k);
-                return Math.Abs(p.x - q.x) < h.x + k.x && Math.Abs(p.y - q.y) < h.y + k.y;
-            }
-            CircleCollider2D circle = a as CircleCollider2D ?? (CircleCollider2D)b;
-            BoxCollider2D box = a as BoxCollider2D ?? (BoxCollider2D)b;
-            Circle(circle, out Vector2 c, out float radius);
-            Box(box, out Vector2 center, out Vector2 half);
-            Vector2 closest = new Vector2(Mathf.Clamp(c.x, center.x - half.x, center.x + half.x), Mathf.Clamp(c.y, center.y - half.y, center.y + half.y));
-            return (c - closest).sqrMagnitude < radius * radius;
+            public bool circle;
+            public Vector2 center, half;
+            public float radius;
         }
 
-        static void Circle(CircleCollider2D c, out Vector2 center, out float radius)
+        static Shape ShapeOf(Collider2D c)
         {
             Vector3 s = c.transform.lossyScale;
-            center = c.transform.TransformPoint(c.offset);
-            radius = c.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+            Shape shape = new Shape { center = c.transform.TransformPoint(c.offset) };
+            if (c is CircleCollider2D circle)
+            {
+                shape.circle = true;
+                shape.radius = circle.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+            }
+            else
+            {
+                Vector2 size = ((BoxCollider2D)c).size;
+                shape.half = new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2);
+            }
+            return shape;
         }
 
-        static void Box(BoxCollider2D b, out Vector2 center, out Vector2 half)
+        static bool Overlap(Shape a, Shape b)
         {
-            Vector3 s = b.transform.lossyScale;
-            center = b.transform.TransformPoint(b.offset);
-            half = new Vector2(Math.Abs(b.size.x * s.x) / 2, Math.Abs(b.size.y * s.y) / 2);
+            if (a.circle && b.circle) return (a.center - b.center).sqrMagnitude < (a.radius + b.radius) * (a.radius + b.radius);
+            if (!a.circle && !b.circle) return Math.Abs(a.center.x - b.center.x) < a.half.x + b.half.x && Math.Abs(a.center.y - b.center.y) < a.half.y + b.half.y;
+            Shape circle = a.circle ? a : b, box = a.circle ? b : a;
+            Vector2 closest = new Vector2(Mathf.Clamp(circle.center.x, box.center.x - box.half.x, box.center.x + box.half.x),
+                Mathf.Clamp(circle.center.y, box.center.y - box.half.y, box.center.y + box.half.y));
+            return (circle.center - closest).sqrMagnitude < circle.radius * circle.radius;
         }
     }
 }
