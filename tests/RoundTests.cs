@@ -47,8 +47,7 @@ public class RoundTests : SceneTest
         Data.totalCoins = 345;
         Data.AddLevelPart("special1");
         EngineHost.Quit();
-        EngineHost.Unload();
-        Load();
+        Reload();
         Assert.Equal(345, Data.totalCoins);
         Assert.Contains("special1", Data.availableParts);
         Assert.Null(Active("MainMenu.CollectionsBadge"));

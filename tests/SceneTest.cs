@@ -30,6 +30,13 @@ public abstract class SceneTest : IDisposable
         EngineHost.Frame();
     }
 
+    /// Loads the scene again from the same save folder.
+    protected void Reload()
+    {
+        EngineHost.Unload();
+        Load();
+    }
+
     /// Presses an active button by name, then lets a frame pass.
     protected void Click(string name)
     {

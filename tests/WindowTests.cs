@@ -24,12 +24,6 @@ public class WindowTests : SceneTest
         EngineHost.SetAxis("Horizontal", 0);
     }
 
-    void Reload()
-    {
-        EngineHost.Unload();
-        Load();
-    }
-
     /// The list's rows are clones of one prefab with the same name, so a row is pressed by its caption.
     static void ClickRow(string caption)
     {
