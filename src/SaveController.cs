@@ -15,7 +15,7 @@ public class SaveController : MonoBehaviour {
 		if (File.Exists(Application.persistentDataPath + "/gameData.dat")) {
 			try {
 				BinaryFormatter bf = new BinaryFormatter ();
-				FileStream file = File.Open (Application.persistentDataPath + "/gameData.dat", FileMode.Open);
+				using FileStream file = File.Open (Application.persistentDataPath + "/gameData.dat", FileMode.Open);
 				MainGameController.gameData = (GameData)(bf.Deserialize(file));
 				MainGameController.gameData.checkAndPrepare();
 				file.Close();

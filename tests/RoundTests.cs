@@ -58,6 +58,10 @@ public class RoundTests : SceneTest
         Assert.Equal(99, Data.totalCoins);
         Assert.Equal(4, Data.availableParts.Count);
         Assert.NotNull(Active("MainMenu.Play"));
+        Click("MainMenu.Settings");
+        Click("Settings.GiveGold");
+        Reload();
+        Assert.Equal(100099, Data.totalCoins);
     }
 
     [Fact]
