@@ -46,6 +46,8 @@ public class CameraController : MonoBehaviour
         startPosition.x = transform.position.x;
         startPosition.y = _player.transform.position.y + offsetY;
         startPosition.z = transform.position.z;
+
+        transform.position = position;
     }
 
     void LateUpdate()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Moments;
+using UnityEngine.Advertisements;
 using UnityEngine;
 using Xunit;
 
@@ -252,6 +253,18 @@ public class RoundTests : SceneTest
         Player.transform.position = new Vector3(0, 27, 0);
         Wait(3.5f);
         Assert.Null(Active("Hud.NewRoomBubble"));
+
+        // A round restarted from up there, after a chest, shows the bubble of the next new room.
+        Advertisement.ready = false;
+        Data.totalCoins = 200;
+        Axes(1, 0);
+        Wait(2);
+        Axes(0, 0);
+        Click("Results.OpenChest");
+        Click("OpenChest.Chest");
+        Click("OpenChest.Ok");
+        Assert.NotNull(Active("Hud.NewRoomBubble"));
+        Assert.InRange(Distance(), 1, first);
     }
 
     [Fact]
