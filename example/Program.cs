@@ -49,7 +49,9 @@ class Program
             }
             if (words[0] != "wait" && words[0] != "show")
             {
-                // A frame passes after each input, as between two taps on a phone.
+                // Two frames pass after each input, as between two taps on a phone: one frame in six
+                // has no physics step, and two in a row always have one, so FixedUpdate sees the input.
+                EngineHost.Frame();
                 EngineHost.Frame();
             }
         }
@@ -67,8 +69,8 @@ class Program
     }
 
     /// <summary>
-    /// Each active text with its object's name, the active buttons, then the player and each tagged
-    /// object within 5 units of it.
+    /// Each active text with its object's name, the active buttons, the labels drawn by OnGUI in the
+    /// last frame, then the player and each tagged object within 5 units of it.
     /// </summary>
     static void Show()
     {
@@ -88,6 +90,10 @@ class Program
             }
         }
         System.Console.WriteLine("buttons: " + string.Join(", ", buttons));
+        foreach ((Rect position, string text) label in GUI.labels)
+        {
+            System.Console.WriteLine("label: " + label.text);
+        }
         PlayerController player = Object.FindObjectOfType<PlayerController>();
         if (player == null)
         {
