@@ -54,6 +54,7 @@ public class RoundTests : SceneTest
         Assert.Null(Active("MainMenu.CollectionsBadge"));
 
         EngineHost.Unload();
+        Directory.Delete(cloudPath, true);
         File.WriteAllText(Path.Combine(dataPath, "gameData.dat"), "not a save");
         Load();
         Assert.Equal(99, Data.totalCoins);

@@ -9,16 +9,18 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Loads the scene through the start class with its own save folder, drives it as the example does,
+/// Loads the scene through the start class with its own save and cloud folders, drives it as the example does,
 /// and unloads it afterwards.
 /// </summary>
 public abstract class SceneTest : IDisposable
 {
     protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    protected string cloudPath => dataPath + "-cloud";
 
     protected SceneTest()
     {
         Application.persistentDataPath = dataPath;
+        GooglePlayGames.PlayGamesPlatform.CloudPath = cloudPath;
         Advertisement.ready = true;
         Advertisement.result = ShowResult.Finished;
     }
@@ -65,5 +67,6 @@ public abstract class SceneTest : IDisposable
     {
         EngineHost.Unload();
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        if (Directory.Exists(cloudPath)) Directory.Delete(cloudPath, true);
     }
 }

@@ -311,18 +311,26 @@ public class WindowTests : SceneTest
     }
 
     [Fact]
-    public void CloudLoadBringsBackTheBetterSave()
+    public void StartUpTakesTheCloudSaveOnlyWhenItIsBetter()
     {
         Load();
         Click("MainMenu.Settings");
-        Data.totalCoins = 5000;
-        Click("Settings.OnlineSave");
-        Data.totalCoins = 0;
-        Click("Settings.OnlineLoad");
-        Assert.Equal(5000, Data.totalCoins);
+        Click("Settings.GiveGold");
+        EngineHost.Unload();
+        File.Delete(Path.Combine(dataPath, "gameData.dat"));
+        Load();
+        Assert.Equal(100099, Data.totalCoins);
 
-        Data.totalCoins = 200000;
-        Click("Settings.OnlineLoad");
-        Assert.Equal(200000, Data.totalCoins);
+        // The cloud keeps fewer rooms but more coins than the phone: the phone's save stays.
+        string cloudFile = Directory.GetFiles(cloudPath).Single();
+        byte[] cloud = File.ReadAllBytes(cloudFile);
+        Data.totalCoins = 5;
+        Click("MainMenu.Settings");
+        Click("Settings.UnlockAll");
+        EngineHost.Unload();
+        File.WriteAllBytes(cloudFile, cloud);
+        Load();
+        Assert.Equal(5, Data.totalCoins);
+        Assert.Equal(10, Data.availableParts.Count);
     }
 }

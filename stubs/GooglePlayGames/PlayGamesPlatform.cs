@@ -1,8 +1,8 @@
 // Stands in for GooglePlayGames, the Google Play Games plug-in (sign-in, cloud saves, achievements).
-// Sign-in always succeeds, cloud saves are kept in memory for the platform's life, and achievement
-// calls are logged.
+// Sign-in always succeeds, cloud saves are kept as files in a cloud folder of their own (`cloud` beside
+// the program, not the phone's `persistent`) that outlive a run, and achievement calls are logged.
 using System;
-using System.Collections.Generic;
+using System.IO;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -53,12 +53,13 @@ namespace GooglePlayGames
     public class PlayGamesPlatform : ISocialPlatform
     {
         public static bool DebugLogEnabled;
+        /// The cloud's folder of saved games; a test or the host may point it elsewhere.
+        public static string CloudPath = Path.Combine(AppContext.BaseDirectory, "cloud");
         public static PlayGamesPlatform Instance { get; private set; }
 
         public ILocalUser localUser { get; private set; }
         public ISavedGameClient SavedGame { get; private set; }
 
-        // A new instance starts with an empty cloud.
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
             Instance = new PlayGamesPlatform();
@@ -112,8 +113,6 @@ namespace GooglePlayGames
 
         class SavedGameClient : ISavedGameClient
         {
-            Dictionary<string, byte[]> m_Saves = new Dictionary<string, byte[]>();
-
             public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback)
             {
                 completedCallback(SavedGameRequestStatus.Success, new Metadata { Filename = filename });
@@ -121,13 +120,14 @@ namespace GooglePlayGames
 
             public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
             {
-                byte[] data;
-                completedCallback(SavedGameRequestStatus.Success, m_Saves.TryGetValue(metadata.Filename, out data) ? (byte[])data.Clone() : new byte[0]);
+                string path = Path.Combine(CloudPath, metadata.Filename);
+                completedCallback(SavedGameRequestStatus.Success, File.Exists(path) ? File.ReadAllBytes(path) : new byte[0]);
             }
 
             public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
             {
-                m_Saves[metadata.Filename] = (byte[])updatedBinaryData.Clone();
+                Directory.CreateDirectory(CloudPath);
+                File.WriteAllBytes(Path.Combine(CloudPath, metadata.Filename), updatedBinaryData);
                 callback(SavedGameRequestStatus.Success, metadata);
             }
         }
