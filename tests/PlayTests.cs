@@ -105,6 +105,12 @@ public class PlayTests : SceneTest
         Assert.True(Vector2.Distance(new Vector2(0, 9), p.transform.position) < 0.1f);
         Assert.True(p.alive);
         Assert.NotNull(Active("Shield"));
+        // The shield carries it unhurt across the spikes, but the wall still holds it inside the tower.
+        Axis("Horizontal", -1);
+        Wait(2);
+        Axis("Horizontal", 0);
+        Assert.InRange(p.transform.position.x, -3.01f, -2.99f);
+        Assert.False(p.dying);
         Wait(3.1f);
         Assert.Null(Active("Shield"));
         Die(p);

@@ -122,6 +122,13 @@ public class RoundTests : SceneTest
         Assert.Equal(new[] { 8f, 16, 24, 32, 40, 48, 56, 64, 72, 80 }, rooms.Select(p => p.transform.position.y));
         Assert.True(rooms[0].closed && rooms[0].closingParts[0].activeSelf);
         Assert.False(rooms[1].closed || rooms[1].closingParts[0].activeSelf);
+
+        // Steering down stops on the closed room's closing wall (its top at y 16, 0.4 thick; the player's radius 0.3).
+        Axes(0, -1);
+        float lowest = Player.transform.position.y;
+        for (int i = 0; i < 300; i++, lowest = Mathf.Min(lowest, Player.transform.position.y)) EngineHost.Frame();
+        Assert.InRange(lowest, 16.49f, 16.51f);
+        Assert.True(Player.alive);
     }
 
     [Fact]

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's 2D physics, kept plain: dynamic bodies integrate forces, gravity and
-// velocity each fixed step, with no contact response; overlapping circle and box colliders (axis-aligned)
-// give OnTriggerEnter2D/Stay2D/Exit2D or OnCollisionEnter2D to the collider's and its rigidbody's object.
+// velocity each fixed step; overlapping circle and box colliders (axis-aligned) give OnTriggerEnter2D/Stay2D/Exit2D
+// or OnCollisionEnter2D to the collider's and its rigidbody's object. Two solid (non-trigger) colliders that overlap
+// after a step are pushed apart the shortest way, only the dynamic side moving (two dynamic bodies share it), and
+// lose their velocity into the contact; they stay in contact while within Unity's contact offset of each other.
 using System;
 using System.Collections.Generic;
 
@@ -74,6 +76,7 @@ namespace UnityEngine
         internal static List<Collider2D> colliders = new List<Collider2D>();
         internal static List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
+        const float contactOffset = 0.01f;
 
         internal static void Reset()
         {
@@ -116,8 +119,16 @@ namespace UnityEngine
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    if ((bodyOf[i] == null && bodyOf[j] == null) || bodyOf[i] == bodyOf[j] || !Overlap(shapes[i], shapes[j])) continue;
-                    now[(all[i], all[j])] = all[i].isTrigger || all[j].isTrigger;
+                    bool trigger = all[i].isTrigger || all[j].isTrigger;
+                    if ((bodyOf[i] == null && bodyOf[j] == null) || bodyOf[i] == bodyOf[j]
+                        || !Overlap(shapes[i], shapes[j], trigger ? 0 : contactOffset, out Vector2 exit)) continue;
+                    now[(all[i], all[j])] = trigger;
+                    if (trigger || exit.magnitude <= contactOffset) continue;
+                    // Solid and overlapping: push apart to touching, the dynamic sides only.
+                    exit -= exit.normalized * contactOffset;
+                    bool iMoves = Moves(bodyOf[i]), jMoves = Moves(bodyOf[j]);
+                    if (iMoves) Push(bodyOf[i], iMoves && jMoves ? exit / 2 : exit, all, bodyOf, shapes);
+                    if (jMoves) Push(bodyOf[j], iMoves && jMoves ? -exit / 2 : -exit, all, bodyOf, shapes);
                 }
             Dictionary<(Collider2D, Collider2D), bool> before = contacts;
             contacts = now;
@@ -130,6 +141,19 @@ namespace UnityEngine
             // Pairs that ended because a side was destroyed, disabled or deactivated end without a message.
             foreach (KeyValuePair<(Collider2D, Collider2D), bool> pair in before)
                 if (pair.Value && Takes(pair.Key.Item1) && Takes(pair.Key.Item2)) Notify(pair.Key, "OnTriggerExit2D");
+        }
+
+        static bool Moves(Rigidbody2D rb) => rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
+
+        /// Moves a body out of a contact and takes away its velocity into it; its colliders' shapes follow.
+        static void Push(Rigidbody2D rb, Vector2 by, List<Collider2D> all, Rigidbody2D[] bodyOf, Shape[] shapes)
+        {
+            rb.position += by;
+            for (int k = 0; k < all.Count; k++)
+                if (bodyOf[k] == rb) shapes[k].center += by;
+            Vector2 normal = by.normalized;
+            float into = rb.velocity.x * normal.x + rb.velocity.y * normal.y;
+            if (into < 0) rb.velocity -= normal * into;
         }
 
         static void Notify((Collider2D a, Collider2D b) pair, string message)
@@ -172,14 +196,40 @@ namespace UnityEngine
             return shape;
         }
 
-        static bool Overlap(Shape a, Shape b)
+        /// Whether a, grown by skin, overlaps b, and the shortest way out for a (as grown).
+        static bool Overlap(Shape a, Shape b, float skin, out Vector2 exit)
         {
-            if (a.circle && b.circle) return (a.center - b.center).sqrMagnitude < (a.radius + b.radius) * (a.radius + b.radius);
-            if (!a.circle && !b.circle) return Math.Abs(a.center.x - b.center.x) < a.half.x + b.half.x && Math.Abs(a.center.y - b.center.y) < a.half.y + b.half.y;
-            Shape circle = a.circle ? a : b, box = a.circle ? b : a;
-            Vector2 closest = new Vector2(Mathf.Clamp(circle.center.x, box.center.x - box.half.x, box.center.x + box.half.x),
-                Mathf.Clamp(circle.center.y, box.center.y - box.half.y, box.center.y + box.half.y));
-            return (circle.center - closest).sqrMagnitude < circle.radius * circle.radius;
+            Vector2 d = a.center - b.center;
+            exit = Vector2.zero;
+            if (a.circle && b.circle)
+            {
+                float depth = a.radius + b.radius + skin - d.magnitude;
+                if (depth <= 0) return false;
+                exit = (d.normalized == Vector2.zero ? new Vector2(0, 1) : d.normalized) * depth;
+                return true;
+            }
+            if (!a.circle && !b.circle) return Out(d, a.half.x + b.half.x + skin, a.half.y + b.half.y + skin, out exit);
+            if (!a.circle)
+            {
+                bool overlap = Overlap(b, a, skin, out exit);
+                exit = -exit;
+                return overlap;
+            }
+            // A circle and a box: from the box's closest point, or, with the centre inside the box, out by the nearest side.
+            Vector2 outside = d - new Vector2(Mathf.Clamp(d.x, -b.half.x, b.half.x), Mathf.Clamp(d.y, -b.half.y, b.half.y));
+            if (outside.sqrMagnitude == 0) return Out(d, b.half.x + a.radius + skin, b.half.y + a.radius + skin, out exit);
+            float gap = a.radius + skin - outside.magnitude;
+            if (gap <= 0) return false;
+            exit = outside.normalized * gap;
+            return true;
+        }
+
+        /// A centre d from another, overlapping while |d| is within reach on both axes; out by the nearer side.
+        static bool Out(Vector2 d, float reachX, float reachY, out Vector2 exit)
+        {
+            float x = reachX - Math.Abs(d.x), y = reachY - Math.Abs(d.y);
+            exit = x < y ? new Vector2(d.x < 0 ? -x : x, 0) : new Vector2(0, d.y < 0 ? -y : y);
+            return x > 0 && y > 0;
         }
     }
 }
