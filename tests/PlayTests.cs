@@ -163,6 +163,11 @@ public class PlayTests : SceneTest
         Put(p, 2.2f, 34);
         Assert.False(spikes.GetComponent<BoxCollider2D>().enabled);
         Assert.False(p.dying);
+        // The wall that holds everyone else is knocked away too, and the player passes there.
+        Axis("Horizontal", 1);
+        Wait(1);
+        Axis("Horizontal", 0);
+        Assert.True(p.transform.position.x > 3.5f, "the wall held the crowned player at " + p.transform.position);
         Wait(10);
         Assert.Equal(1, p.transform.localScale.x);
     }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's 2D physics, kept plain: dynamic bodies integrate forces, gravity and
-// velocity each fixed step; overlapping circle and box colliders (axis-aligned) give OnTriggerEnter2D/Stay2D/Exit2D
-// or OnCollisionEnter2D to the collider's and its rigidbody's object. Two solid (non-trigger) colliders that overlap
-// after a step are pushed apart the shortest way, only the dynamic side moving (two dynamic bodies share it), and
-// lose their velocity into the contact; they stay in contact while within Unity's contact offset of each other.
+// velocity each fixed step; overlapping circle and box colliders (axis-aligned) give
+// OnTriggerEnter2D/Stay2D/Exit2D or OnCollisionEnter2D to the collider's and its rigidbody's object.
+// Two solid (non-trigger) colliders that overlap after a step are pushed apart the shortest way, only
+// the dynamic side moving (two dynamic bodies share it), and lose their velocity into the contact;
+// they stay in contact while within Unity's contact offset of each other.
 using System;
 using System.Collections.Generic;
 
