@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Moments;
-using UnityEngine.Advertisements;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class RoundTests : SceneTest
@@ -53,6 +53,7 @@ public class RoundTests : SceneTest
         Assert.Contains("special1", Data.availableParts);
         Assert.Null(Active("MainMenu.CollectionsBadge"));
 
+        // A corrupt save with no cloud save behind it gives a new game, which saves again.
         EngineHost.Unload();
         Directory.Delete(cloudPath, true);
         File.WriteAllText(Path.Combine(dataPath, "gameData.dat"), "not a save");

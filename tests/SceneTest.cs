@@ -9,8 +9,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Loads the scene through the start class with its own save and cloud folders, drives it as the example does,
-/// and unloads it afterwards.
+/// Loads the scene through the start class with its own save and cloud folders, drives it as the
+/// example does, and unloads it afterwards.
 /// </summary>
 public abstract class SceneTest : IDisposable
 {
