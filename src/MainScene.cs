@@ -428,6 +428,7 @@ public class MainScene
                 Lover(part, -1.5f, 7);
                 break;
             default:
+                Block("wall", t, 0, 0, 7, 0.4f, false);
                 Coins(t, 0, 3, 3);
                 break;
         }

@@ -115,6 +115,11 @@ public class RoundTests : SceneTest
         Assert.NotNull(Active("Hud.Tutorial"));
         Wait(1.1f);
         Assert.Null(Active("Hud.Tutorial"));
+
+        // The start room's floor holds the player up.
+        Axes(0, -1);
+        Wait(2);
+        Assert.True(Player.transform.position.y > 0, "the player fell through the start room to " + Player.transform.position);
     }
 
     [Fact]
