@@ -33,6 +33,11 @@ public class CameraController : MonoBehaviour
         camera.orthographicSize = (3.5f / camera.aspect);
     }
 
+    void OnDestroy()
+    {
+        EventController.StopListening(Events.CAMERA_SHAKE, OnCameraShake);
+    }
+
     public void SetPlayer(GameObject player)
     {
         _player = player;

@@ -22,6 +22,11 @@ public class CollectionProfileCollectionPanel : MonoBehaviour
         EventController.StartListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
     }
 
+    void OnDestroy()
+    {
+        EventController.StopListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
+    }
+
     public void SetData(CollectionData _data)
     {
         data = _data;

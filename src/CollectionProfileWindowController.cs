@@ -33,6 +33,11 @@ public class CollectionProfileWindowController : WindowController
         EventController.StartListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
     }
 
+    void OnDestroy()
+    {
+        EventController.StopListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
+    }
+
     public void ShowWindow(CollectionData data)
     {
         collection = data;

@@ -27,6 +27,11 @@ public class CollectionsWindowListElement : MonoBehaviour
         EventController.StartListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
     }
 
+    void OnDestroy()
+    {
+        EventController.StopListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
+    }
+
     public void SetData(CollectionData _data)
     {
         data = _data;

@@ -27,6 +27,7 @@ public class DialogBubbleController : MonoBehaviour {
 		gameObject.SetActive(true);
 		playerController = hero;
 		textField.text = text;
+		base.CancelInvoke("Hide");
 		base.Invoke("Hide", time);
 		UpdateBubblePosition();
 	}

@@ -20,6 +20,7 @@ public class IngameUiController : MonoBehaviour {
 		tutorialPanel.SetActive(true);
 	}
 	void OnHideTutorialPanel() {
+		wasHiddenAlready = true;
 		tutorialPanel.SetActive(false);
 	}
 	void OnShowTutorialPanelForSecond() {

@@ -338,7 +338,7 @@ public class LevelController : MonoBehaviour {
     {
         for (int i = 0; i < count; i++)
         {
-            if (i == 3 && newLevelPartId != null)
+            if (i == 3 && newLevelPartId != null && _allLevelParts.GetById(newLevelPartId) != null)
             {
                 GameObject tmpGO = this.GetLevelPartById(newLevelPartId);
                 MainGameController.gameData.newLevelPartPosition = nextY;
@@ -424,7 +424,10 @@ public class LevelController : MonoBehaviour {
         {
             string tmpId = MainGameController.gameData.availableParts[i];
             LevelPartData tmpParData = GetLevelPartDataById(tmpId);
-            _availableParts.parts.Add(tmpParData);
+            if (tmpParData != null)
+            {
+                _availableParts.parts.Add(tmpParData);
+            }
 
         }
     }

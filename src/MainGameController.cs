@@ -184,6 +184,7 @@ public class MainGameController : MonoBehaviour {
 		Transform spawnPoint = partController.getRespawnPoint();
 		if (spawnPoint == null) {
 			Debug.Log("no spawnPoint ");
+			spawnPoint = this._player.transform;
 		}
 
 		this._player.transform.position = spawnPoint.position;

@@ -35,6 +35,11 @@ public class MainMenuController : WindowController
         UpdateWindow();
     }
 
+    void OnDestroy()
+    {
+        EventController.StopListening(Events.LEVEL_PARTS_CHANGE, OnLevelPartsChange);
+    }
+
     private void OnPlayClick()
     {
         MainGameController.instance.StartNewGame();

@@ -124,6 +124,19 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
+    public void ReviveInARoomWithoutASpawnKeepsThePlayerWhereItIs()
+    {
+        PlayerController p = Play();
+        Object.Destroy(Active("HeroSpawn"));
+        Die(p);
+        Vector3 at = p.transform.position;
+        Click("Revive.Revive");
+        Assert.True(p.alive);
+        Assert.Equal(at, p.transform.position);
+        Assert.Equal(MainGameController.STATE_PLAY, MainGameController.state);
+    }
+
+    [Fact]
     public void BuffsLastTheirDurationFromTheLastPickup()
     {
         PlayerController p = Play();

@@ -165,6 +165,23 @@ public class WindowTests : SceneTest
     }
 
     [Fact]
+    public void DestroyedCollectionViewsNoLongerHearPartChanges()
+    {
+        Load();
+        Click("MainMenu.Collections");
+        CollectionsWindowListElement row = Object.FindObjectsOfType<CollectionsWindowListElement>()[0];
+        ClickRow("First Collection");
+        CollectionProfileWindowController window = Object.FindObjectOfType<CollectionProfileWindowController>();
+        Object.Destroy(row.gameObject);
+        Object.Destroy(window.gameObject);
+        EngineHost.Frame();
+        Data.AddLevelPart("special1");
+        Assert.Equal("locked_special", row.unlockIcon.sprite.name);
+        Assert.Equal("locked_special", window.panel.unlockIcon.sprite.name);
+        Assert.Equal("All rooms found! Unlock the special room for free.", window.hintText.text);
+    }
+
+    [Fact]
     public void PricedCollectionHintsAndNotEnoughCoins()
     {
         Load();
