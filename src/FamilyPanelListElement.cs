@@ -23,6 +23,11 @@ public class FamilyPanelListElement : MonoBehaviour
         EventController.StartListening(Events.FAMILY_PARTS_CHANGE, OnFamilyPartsChange);
     }
 
+    void OnDestroy()
+    {
+        EventController.StopListening(Events.FAMILY_PARTS_CHANGE, OnFamilyPartsChange);
+    }
+
     private void OnClick()
     {
         UiController.instance.ShowFamilyProfileWindow();

@@ -9,6 +9,9 @@ public class FlashController : MonoBehaviour {
 	void Start () {
 		EventController.StartListening(Events.CAMERA_FLASH, OnCameraFlash);
 	}
+	void OnDestroy() {
+		EventController.StopListening(Events.CAMERA_FLASH, OnCameraFlash);
+	}
 	void Update() {
 		if (flash) {
 			if (counter > 1) {

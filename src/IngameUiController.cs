@@ -9,6 +9,11 @@ public class IngameUiController : MonoBehaviour {
 		EventController.StartListening (Events.SHOW_TUTORIAL_PANEL_FOR_SECOND, OnShowTutorialPanelForSecond);
 		EventController.StartListening (Events.HIDE_TUTORIAL_PANEL, OnHideTutorialPanel);
 	}
+	void OnDestroy () {
+		EventController.StopListening (Events.SHOW_TUTORIAL_PANEL, OnShowTutorialPanel);
+		EventController.StopListening (Events.SHOW_TUTORIAL_PANEL_FOR_SECOND, OnShowTutorialPanelForSecond);
+		EventController.StopListening (Events.HIDE_TUTORIAL_PANEL, OnHideTutorialPanel);
+	}
 
 	void Update () {
 		

@@ -165,20 +165,29 @@ public class WindowTests : SceneTest
     }
 
     [Fact]
-    public void DestroyedCollectionViewsNoLongerHearPartChanges()
+    public void DestroyedViewsNoLongerHearTheirEvents()
     {
         Load();
         Click("MainMenu.Collections");
         CollectionsWindowListElement row = Object.FindObjectsOfType<CollectionsWindowListElement>()[0];
+        FamilyPanelListElement family = Object.FindObjectOfType<FamilyPanelListElement>();
+        FlashController flash = Object.FindObjectOfType<FlashController>();
+        IngameUiController hud = Object.FindObjectOfType<IngameUiController>();
         ClickRow("First Collection");
         CollectionProfileWindowController window = Object.FindObjectOfType<CollectionProfileWindowController>();
-        Object.Destroy(row.gameObject);
-        Object.Destroy(window.gameObject);
+        string familyText = family.caption.text;
+        foreach (Component view in new Component[] { row, window, family, flash, hud }) Object.Destroy(view.gameObject);
         EngineHost.Frame();
         Data.AddLevelPart("special1");
+        Data.AddFamilyMember("granny");
+        EventController.TriggerEvent(Events.CAMERA_FLASH);
+        EventController.TriggerEvent(Events.SHOW_TUTORIAL_PANEL);
         Assert.Equal("locked_special", row.unlockIcon.sprite.name);
         Assert.Equal("locked_special", window.panel.unlockIcon.sprite.name);
         Assert.Equal("All rooms found! Unlock the special room for free.", window.hintText.text);
+        Assert.Equal(familyText, family.caption.text);
+        Assert.False(flash.flashGraphics.activeSelf);
+        Assert.False(hud.tutorialPanel.activeSelf);
     }
 
     [Fact]
