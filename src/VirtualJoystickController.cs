@@ -80,7 +80,7 @@ public class VirtualJoystickController : MonoBehaviour, IDragHandler, IPointerUp
     /// </summary>
     private void processJoystickMoveToTap()
     {
-        if(MainGameController.state != "STATE_PLAY")
+        if(MainGameController.state != MainGameController.STATE_PLAY)
         {
             return;
         }
