@@ -396,12 +396,12 @@ public class LevelController : MonoBehaviour {
         for (int i=0; i < _availableParts.parts.Count; i++)
         {
             LevelPartData tmpData = _availableParts.parts[i];
-            int partGenerationIndex = tmpData.minLevelCount;
-            if (MainGameController.gameData.gameplays < 10 && partGenerationIndex > 8)
+            int minGenerationIndex = tmpData.minLevelCount;
+            if (MainGameController.gameData.gameplays < 10 && minGenerationIndex > 8)
             {
-                partGenerationIndex += 15 - MainGameController.gameData.gameplays;
+                minGenerationIndex += 15 - MainGameController.gameData.gameplays;
             }
-            if (partGenerationIndex <= levelPartIndex)
+            if (minGenerationIndex <= levelPartIndex)
             {
                 dict.Add(tmpData, tmpData.levelGenerationWeight);
             }

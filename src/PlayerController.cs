@@ -234,19 +234,19 @@ public class PlayerController : MonoBehaviour, IProximityTriggerListener
         if (targetEnemy != null && targetEnemy.activeSelf)
         {
             Vector3 vectorToTarget = targetEnemy.transform.position - transform.position;
-            float ucalAngle = 0;
+            float angleOffset = 0;
             if (useSwordAutoTargering)
             {
                 // The offsets line up the weapon sprite with the target: -60 degrees for the
                 // sword, -180 for the gun. The sword wins when both buffs are active.
-                ucalAngle = -60;
+                angleOffset = -60;
             } else if (useGunAutoTargeting)
             {
-                ucalAngle = -180;
+                angleOffset = -180;
             }
 
 
-            float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg +ucalAngle;
+            float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg +angleOffset;
 
 
 

@@ -12,29 +12,29 @@ namespace SplatterSystem
         /// </summary>
         public static void DrawFilledCircle(Texture2D texture, int x, int y, int radius, Color color)
         {
-            int radiusError = radius;
-            int currentX = 0;
-            int delta = 1 - radiusError;
+            int offsetX = radius;
+            int offsetY = 0;
+            int delta = 1 - offsetX;
 
             // Stops once the two octant coordinates cross, when the whole disc is covered.
-            while (radiusError >= currentX)
+            while (offsetX >= offsetY)
             {
-                DrawLine(texture, radiusError + x, currentX + y, -radiusError + x, currentX + y, color);
-                DrawLine(texture, currentX + x, radiusError + y, -currentX + x, radiusError + y, color);
-                DrawLine(texture, -radiusError + x, -currentX + y, radiusError + x, -currentX + y, color);
-                DrawLine(texture, -currentX + x, -radiusError + y, currentX + x, -radiusError + y, color);
+                DrawLine(texture, offsetX + x, offsetY + y, -offsetX + x, offsetY + y, color);
+                DrawLine(texture, offsetY + x, offsetX + y, -offsetY + x, offsetX + y, color);
+                DrawLine(texture, -offsetX + x, -offsetY + y, offsetX + x, -offsetY + y, color);
+                DrawLine(texture, -offsetY + x, -offsetX + y, offsetY + x, -offsetX + y, color);
 
-                currentX++;
+                offsetY++;
 
 
                 if (delta < 0)
                 {
-                    delta += 2 * currentX + 1;
+                    delta += 2 * offsetY + 1;
                 }
                 else
                 {
-                    radiusError--;
-                    delta += 2 * (currentX - radiusError + 1);
+                    offsetX--;
+                    delta += 2 * (offsetY - offsetX + 1);
                 }
             }
         }
