@@ -27,8 +27,8 @@ public class DialogBubbleController : MonoBehaviour {
 		gameObject.SetActive(true);
 		playerController = hero;
 		textField.text = text;
-		base.CancelInvoke("Hide");
-		base.Invoke("Hide", time);
+		CancelInvoke("Hide");
+		Invoke("Hide", time);
 		UpdateBubblePosition();
 	}
 	void Hide() {

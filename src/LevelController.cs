@@ -193,7 +193,7 @@ public class LevelController : MonoBehaviour {
 	}
 	
 	private GameObject addLevelPart (GameObject partType, Vector3 position) {
-        GameObject part = (GameObject)Instantiate(partType, position, Quaternion.identity);
+        GameObject part = Instantiate(partType, position, Quaternion.identity);
         LevelPartController tmpController = part.GetComponent<LevelPartController>();
         tmpController.OnCreate();
         nextY += 8;
@@ -207,12 +207,10 @@ public class LevelController : MonoBehaviour {
 
         if (useSimpleGeneration)
         {
-            GameObject part = simpleLevelPart;
-            return part;
+            return simpleLevelPart;
         } else if (useLinearGeneration)
         {
-            GameObject part = getNextLinearPart();
-            return part;
+            return getNextLinearPart();
         } else if (useFirstGameplayGeneration)
         {
             GameObject firstGameplayPart = getNextFirstGameplayPart();
@@ -223,8 +221,7 @@ public class LevelController : MonoBehaviour {
             return getNextRegularPartData().part;
         } else if (useCyclePartsList)
         {
-            GameObject part = getNextCyclePart();
-            return part;
+            return getNextCyclePart();
         }
 
         if (_availableParts.parts.Count == 1)
@@ -247,12 +244,12 @@ public class LevelController : MonoBehaviour {
     private LevelPartData getNextRegularPartData ()
     {
         Dictionary<LevelPartData, int> dict = GetPartsDataDictionary(partGenerationIndex);
-        LevelPartData partData = WeightedRandomizer.From<LevelPartData>(dict).TakeOne();
+        LevelPartData partData = WeightedRandomizer.From(dict).TakeOne();
         if (lastSelectedPartData)
         {
             while (partData == lastSelectedPartData && dict.Count > 1)
             {
-                partData = WeightedRandomizer.From<LevelPartData>(dict).TakeOne();
+                partData = WeightedRandomizer.From(dict).TakeOne();
             }
         }
 
@@ -315,7 +312,7 @@ public class LevelController : MonoBehaviour {
             return;
         }
 
-        _player = UnityEngine.Object.Instantiate<GameObject>(this.playerClass, respawn.position, Quaternion.identity);
+        _player = Instantiate(playerClass, respawn.position, Quaternion.identity);
         mainGameController.setPlayer(_player);
     }
 

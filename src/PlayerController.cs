@@ -84,7 +84,7 @@ public class PlayerController : MonoBehaviour, IProximityTriggerListener
         TrailRenderer trail = GetComponent<TrailRenderer>();
         // The trail uses the body's sorting layer with order -1, so it draws just behind the body
         // sprite.
-        trail.sortingLayerName = bodySpriteRenderer.sortingLayerName;;
+        trail.sortingLayerName = bodySpriteRenderer.sortingLayerName;
         trail.sortingOrder = -1;
     }
 
@@ -206,8 +206,7 @@ public class PlayerController : MonoBehaviour, IProximityTriggerListener
         {
             // Otherwise velocity drops to 10% every physics step before the force is applied, so
             // the joystick sets the motion almost directly.
-            Vector2 velocity = rb2d.velocity * 0.1f;
-            rb2d.velocity = velocity;
+            rb2d.velocity = rb2d.velocity * 0.1f;
 
         }
 

@@ -176,8 +176,7 @@ public class PurchaseController : MonoBehaviour, IStoreListener
     {
         if (m_StoreController != null)
         {
-            Product tmpProduct = m_StoreController.products.WithID(productId);
-            return tmpProduct;
+            return m_StoreController.products.WithID(productId);
         }
 
         return null;

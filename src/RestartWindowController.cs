@@ -138,7 +138,7 @@ public class RestartWindowController:WindowController {
         if (!Application.isEditor) {
             string message=I2.Loc.LocalizationManager.GetTranslation("ShareTextAndroid");
             message +=" http://share.example/trigon";
-            NativeShare.Share(message, ReplayRecorder.instance.imagePath, (string)null,"11", "image/gif");
+            NativeShare.Share(message, ReplayRecorder.instance.imagePath, null,"11", "image/gif");
         }
         shareText.text = I2.Loc.LocalizationManager.GetTranslation("Results.ShareComplete");
         // The flag guards the reward, so sharing again in the same round adds no more coins.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using I2.Loc;
 
@@ -118,7 +117,6 @@ public class ShopWindowController : WindowController {
 
         ShopItemData buySmallItem = MainConfig.instance.shopData.GetShopItem(PurchaseController.kProductIDCoins1);
         string buySmallReward = buySmallItem.rewardCoins.ToString();
-        Product productBS = PurchaseController.instance.GetProduct(PurchaseController.kProductIDCoins1);
         string buySmallPrice = PurchaseController.instance.GetProductPrice(PurchaseController.kProductIDCoins1);
         string buySmallText = LocalizationManager.GetTranslation("Shop.BuySmall").Replace("{coins}", buySmallReward);
         buySmallText = buySmallText.Replace("{price}", buySmallPrice);

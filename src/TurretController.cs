@@ -105,8 +105,7 @@ public class TurretController : MonoBehaviour
 
         bulletClone.transform.position = firePoint.transform.position;
         
-        Vector2 heading;
-        heading = new Vector2();
+        Vector2 heading = new Vector2();
         // The heading is the barrel-to-fire-point offset and is not normalized, so a longer barrel
         // shoots faster.
         heading.x = -barrel.transform.position.x + firePoint.transform.position.x;
