@@ -53,7 +53,7 @@ public class ProximityDetector : MonoBehaviour {
     {
         GameObject result = null;
         // 10000 acts as "no candidate yet"; it is replaced by the first match's real distance.
-        float deltaDistance = 10000;
+        float closestDistance = 10000;
         float distance = 10000;
         
         for (int i = 0; i < objectsInRadius.Count; i++)
@@ -71,16 +71,16 @@ public class ProximityDetector : MonoBehaviour {
                 if (enemyController.isEnemy && result == null)
                 {
                     result = objectsInRadius[i];
-                    deltaDistance = (result.transform.position - transform.position).magnitude;
+                    closestDistance = (result.transform.position - transform.position).magnitude;
                 }
 
                 if (enemyController.isEnemy)
                 {
                     distance = (objectsInRadius[i].transform.position - transform.position).magnitude;
-                    if (distance < deltaDistance)
+                    if (distance < closestDistance)
                     {
                         result = objectsInRadius[i];
-                        deltaDistance = distance;
+                        closestDistance = distance;
                     }
                 }
             }
@@ -89,14 +89,14 @@ public class ProximityDetector : MonoBehaviour {
                 if (result == null)
                 {
                     result = objectsInRadius[i];
-                    deltaDistance = (result.transform.position - transform.position).magnitude;
+                    closestDistance = (result.transform.position - transform.position).magnitude;
                 }
 
                 distance = (objectsInRadius[i].transform.position - transform.position).magnitude;
-                if (distance < deltaDistance)
+                if (distance < closestDistance)
                 {
                     result = objectsInRadius[i];
-                    deltaDistance = distance;
+                    closestDistance = distance;
                 }
             }
         }
